@@ -37,8 +37,8 @@ public class ControlForm : System.Windows.Forms.Form
 
 
   /// <summary>
-  /// Joins the server and enters the match before the window is shown. Any failed step throws out
-  /// to the caller, and the timer stays off.
+  /// Joins the server and enters the match before the window is shown. Any failed step releases the
+  /// controller and throws out to the caller, and the timer stays off.
   /// </summary>
   public ControlForm(string hostName, int port, string name, string owner)
   {
@@ -58,46 +58,55 @@ public class ControlForm : System.Windows.Forms.Form
     // robot needs to be instantiated in the competition itself.
 
     m_controller = new ControllerNet.Controller();
-    m_controller.Connect(hostName,port);
-    m_controller.CreateRobot();
+    try
+    {
+      m_controller.Connect(hostName,port);
+      m_controller.CreateRobot();
 
-    m_controller.SetName(name);
-    m_controller.SetOwner(owner);
+      m_controller.SetName(name);
+      m_controller.SetOwner(owner);
 
-    //
-    // Use the SetColour function to set the primary colour of the robot's main
-    // body (glyph), visible to other robots as it becomes within sensor range.
-    //
+      //
+      // Use the SetColour function to set the primary colour of the robot's main
+      // body (glyph), visible to other robots as it becomes within sensor range.
+      //
 
-    m_controller.SetColour(255,128,0);
+      m_controller.SetColour(255,128,0);
 
-    //
-    // Purchase robot components. Robots many not use zero-class engines, and
-    // must ensure their robot power budget is a +ve value. When a robot's power
-    // budget drops to less than zero at, it will inherit the engine power 
-    // associated with a zero-class engine, which may or may not be sufficient
-    // to enable the robot to easily move around the battle area.
-    // 
-    // We recommend that robots only purchase components that have a well-defined
-    // use within their programs. Purchasing extra components using robot credits
-    // may allow other robots to gain an advantage over your robot during the
-    // battle.
-    // 
+      //
+      // Purchase robot components. Robots many not use zero-class engines, and
+      // must ensure their robot power budget is a +ve value. When a robot's power
+      // budget drops to less than zero at, it will inherit the engine power 
+      // associated with a zero-class engine, which may or may not be sufficient
+      // to enable the robot to easily move around the battle area.
+      // 
+      // We recommend that robots only purchase components that have a well-defined
+      // use within their programs. Purchasing extra components using robot credits
+      // may allow other robots to gain an advantage over your robot during the
+      // battle.
+      // 
     
-    m_controller.PurchaseEngine("Engine.4.90");
-    m_controller.PurchaseSensor("Sensor.10.60.40");
-    m_controller.PurchaseBattery("Battery.50");
-    m_controller.PurchaseTurret("Turret.0.0");
-    m_controller.PurchaseWeapon("Weapon.2.4.2.3");
+      m_controller.PurchaseEngine("Engine.4.90");
+      m_controller.PurchaseSensor("Sensor.10.60.40");
+      m_controller.PurchaseBattery("Battery.50");
+      m_controller.PurchaseTurret("Turret.0.0");
+      m_controller.PurchaseWeapon("Weapon.2.4.2.3");
 
-    m_controller.PurchaseSolarPanel("SolarPanel.1");
+      m_controller.PurchaseSolarPanel("SolarPanel.1");
 
-    //
-    // When EnterSimulation() returns, the robot is part of the competition and
-    // should begin to interact immediately.
-    //
+      //
+      // When EnterSimulation() returns, the robot is part of the competition and
+      // should begin to interact immediately.
+      //
 
-    m_controller.EnterSimulation();
+      m_controller.EnterSimulation();
+    }
+    catch
+    {
+      // The window never opened, so ControlForm_Closed won't release the controller.
+      m_controller.Dispose();
+      throw;
+    }
 
     // Started last, so throttle and heading are only sent once the robot is in the simulation.
     m_timer.Enabled = true;
